@@ -6,6 +6,8 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Globalization;
+using System.Linq;
+using System.Text;
 
 namespace XIPPort
 {
@@ -693,23 +695,23 @@ namespace XIPPort
 
 			// MODULES, FILES and the chain text are cleared on each dump so entries from an
 			// earlier image cannot mix with this one. OUT itself and its other files are kept.
-			Directory.CreateDirectory("OUT\\");
+			Directory.CreateDirectory("OUT/");
 
-			if (Directory.Exists("OUT\\MODULES\\"))
+			if (Directory.Exists("OUT/MODULES/"))
 			{
-				Directory.Delete("OUT\\MODULES\\", true);
+				Directory.Delete("OUT/MODULES/", true);
 			}
-			Directory.CreateDirectory("OUT\\MODULES\\");
+			Directory.CreateDirectory("OUT/MODULES/");
 
-			if (Directory.Exists("OUT\\FILES\\"))
+			if (Directory.Exists("OUT/FILES/"))
 			{
-				Directory.Delete("OUT\\FILES\\", true);
+				Directory.Delete("OUT/FILES/", true);
 			}
-			Directory.CreateDirectory("OUT\\FILES\\");
+			Directory.CreateDirectory("OUT/FILES/");
 
-			if (File.Exists("OUT\\CHAIN_INFORMATION.txt"))
+			if (File.Exists("OUT/CHAIN_INFORMATION.txt"))
 			{
-				File.Delete("OUT\\CHAIN_INFORMATION.txt");
+				File.Delete("OUT/CHAIN_INFORMATION.txt");
 			}
 
 			filereader = new BinaryReader(File.OpenRead(path));
@@ -964,7 +966,7 @@ namespace XIPPort
 				copyEntries = new Dictionary<string, RomLDR.COPYentry>();
 
 				RomLDR.G.ROMHDR = new RomLDR.ROMHDR();
-				RomLDR.G.ROMHDR.ReadFromText("OUT\\ROMHDR.txt");
+				RomLDR.G.ROMHDR.ReadFromText("OUT/ROMHDR.txt");
 
 
 				e2 = new RomLDR.e32_rom();
@@ -1347,7 +1349,7 @@ namespace XIPPort
 
 				// Only the compressed bytes are stored; nRealFileSize in the description keeps the
 				// original length.
-				BinaryWriter = new BinaryWriter(File.Create("OUT\\FILES\\" + Name));
+				BinaryWriter = new BinaryWriter(File.Create("OUT/FILES/" + Name));
 
 				BinaryWriter.BaseStream.Seek(0, SeekOrigin.Begin);
 				BinaryWriter.Write(dest, 0, compSize);
@@ -1356,7 +1358,7 @@ namespace XIPPort
 
 				rand = new Random();
 
-				file = new StreamWriter(File.Create("OUT\\FILES\\" + Name + ".imageinfo.txt"));
+				file = new StreamWriter(File.Create("OUT/FILES/" + Name + ".imageinfo.txt"));
 
 				file.WriteLine(string.Format("  File name: {0}", Name));
 
@@ -1429,7 +1431,7 @@ namespace XIPPort
 
 				Name = srcFileinfo.Name;
 
-				Directory.CreateDirectory(AppPath + "\\" + "OUT\\" + "\\DECOMPRESSFILES");
+				Directory.CreateDirectory(AppPath + "/" + "OUT/" + "/DECOMPRESSFILES");
 
 				// The output buffer is ten times the input, so data that expands by more than that
 				// cannot be decompressed here.
@@ -1444,12 +1446,12 @@ namespace XIPPort
 				if (dstSize == -1)
 				{
 					MessageBox.Show("Ошибка декомпрессии региона. Модуль не будет добавлен");
-					Directory.Delete("OUT\\MODULES\\" + Name, true);
-					File.Delete("OUT\\MODULES\\" + Name + ".txt");
+					Directory.Delete("OUT/MODULES/" + Name, true);
+					File.Delete("OUT/MODULES/" + Name + ".txt");
 					return;
 				}
 
-				fs = new BinaryWriter(File.Create(Path.Combine(AppPath + "\\" + "OUT\\" + "\\DECOMPRESSFILES" + "\\" + Name)));
+				fs = new BinaryWriter(File.Create(Path.Combine(AppPath + "/" + "OUT/" + "/DECOMPRESSFILES" + "/" + Name)));
 				fs.BaseStream.Seek(0, SeekOrigin.Begin);
 				fs.Write(dest, 0, dstSize);
 				fs.Close();
@@ -1487,7 +1489,7 @@ namespace XIPPort
 
 				Name = srcFileinfo.Name;
 
-				Directory.CreateDirectory(AppPath + "\\" + "OUT\\" + "\\COMPRESSFILES");
+				Directory.CreateDirectory(AppPath + "/" + "OUT/" + "/COMPRESSFILES");
 
 				source = new byte[srcFileinfo_Length];
 				dest = new byte[srcFileinfo_Length];
@@ -1502,12 +1504,12 @@ namespace XIPPort
 				if (dstSize == -1)
 				{
 					MessageBox.Show("Ошибка компрессии региона. Модуль не будет добавлен");
-					Directory.Delete("OUT\\MODULES\\" + Name, true);
-					File.Delete("OUT\\MODULES\\" + Name + ".txt");
+					Directory.Delete("OUT/MODULES/" + Name, true);
+					File.Delete("OUT/MODULES/" + Name + ".txt");
 					return;
 				}
 
-				fs = new BinaryWriter(File.Create(Path.Combine(AppPath + "\\" + "OUT\\" + "\\COMPRESSFILES" + "\\" + Name)));
+				fs = new BinaryWriter(File.Create(Path.Combine(AppPath + "/" + "OUT/" + "/COMPRESSFILES" + "/" + Name)));
 				fs.BaseStream.Seek(0, SeekOrigin.Begin);
 				fs.Write(dest, 0, dstSize);
 				fs.Close();
@@ -1583,8 +1585,8 @@ namespace XIPPort
 				// The .bin is converted into a temporary BIN.nb0 in the application folder,
 				// dumped, and then deleted.
 				BIN_NB0(name, savename: "BIN.nb0");
-				Dump((Path.Combine(AppPath + "\\" + "BIN.nb0")));
-				File.Delete((Path.Combine(AppPath + "\\" + "BIN.nb0")));
+				Dump((Path.Combine(AppPath + "/" + "BIN.nb0")));
+				File.Delete((Path.Combine(AppPath + "/" + "BIN.nb0")));
 			}
 
 			label2.Text = "dump .bin OK!!!";
@@ -1611,11 +1613,11 @@ namespace XIPPort
 
 				// The image is first built as _.nb0 in the application folder and then converted
 				// to .bin. The temporary file is deleted afterwards.
-				Write(nb0_name = Path.Combine(AppPath + "\\" + "_.nb0"));
+				Write(nb0_name = Path.Combine(AppPath + "/" + "_.nb0"));
 				NB0_BIN(nb0_name, name);
 			}
 
-			File.Delete((Path.Combine(AppPath + "\\" + "_.nb0")));
+			File.Delete((Path.Combine(AppPath + "/" + "_.nb0")));
 
 			label2.Text = " write .bin OK!!!";
 		}
@@ -1632,7 +1634,7 @@ namespace XIPPort
 				AppPath = CurrentDir;
 			}
 
-			openFileDialog1.InitialDirectory = "OUT\\FILES\\";
+			openFileDialog1.InitialDirectory = "OUT/FILES/";
 			openFileDialog1.Filter = "txt|*.txt";
 			openFileDialog1.Title = "Выберите файл описания удаляемого файл.";
 			if (openFileDialog1.ShowDialog() == DialogResult.OK)
@@ -1679,7 +1681,7 @@ namespace XIPPort
 				AppPath = CurrentDir;
 			}
 
-			openFileDialog1.InitialDirectory = "OUT\\MODULES\\";
+			openFileDialog1.InitialDirectory = "OUT/MODULES/";
 			openFileDialog1.Filter = "txt|*.txt";
 			openFileDialog1.Title = "Выберите файл описания удаляемого модуля.";
 			if (openFileDialog1.ShowDialog() == DialogResult.OK)
@@ -1712,6 +1714,661 @@ namespace XIPPort
 		private void button4_Click(object sender, EventArgs e)
 		{
 			Scan();
+		}
+
+		private void button8_Click(object sender, EventArgs e)
+		{
+			// Each enabled box holds the new address of its group; a disabled one leaves it.
+			RelocModule(s_name,
+				textBox1.Enabled ? Convert.ToUInt32(textBox1.Text, 16) - (uint)e32_vbase_r : 0,
+				textBox2.Enabled ? Convert.ToUInt32(textBox2.Text, 16) - (uint)o32_realaddr_r : 0,
+				textBox4.Enabled ? Convert.ToUInt32(textBox4.Text, 16) - (uint)o32_realaddr_ram_r : 0);
+
+			label16.Text = String.Concat("", s_name, " reloc OK!");
+		}
+
+		private void button10_Click(object sender, EventArgs e)
+		{
+			string name, CurrentDir;
+
+			CurrentDir = System.Environment.CurrentDirectory;
+			if (AppPath == null)
+			{
+				AppPath = CurrentDir;
+			}
+
+			openFileDialog1.InitialDirectory = "OUT/MODULES/";
+			openFileDialog1.Filter = "txt|*.txt";
+			openFileDialog1.Title = "Выберите файл описания перемещаемого модуля.";
+			if (openFileDialog1.ShowDialog() == DialogResult.OK)
+			{
+				name = Path.GetFileNameWithoutExtension(openFileDialog1.FileName);
+				System.Environment.CurrentDirectory = AppPath;
+
+				if (RelocTop(name, 0x02000000, 0x04000000))
+				{
+					label24.Text = String.Concat("", name, " reloc on top OK!");
+				}
+			}
+		}
+
+		private void button11_Click(object sender, EventArgs e)
+		{
+			string name, CurrentDir, dir;
+			byte[] pe, dest;
+			int compSize, i, nt, opt, sec;
+			RomLDR.TOCentry entry = new RomLDR.TOCentry();
+			RomLDR.e32_rom e32 = new RomLDR.e32_rom();
+			RomLDR.o32_rom[] o32s;
+			Random rand = new Random();
+
+			CurrentDir = System.Environment.CurrentDirectory;
+			if (AppPath == null)
+			{
+				AppPath = CurrentDir;
+			}
+
+			openFileDialog1.Filter = "PE|*.exe;*.dll";
+			openFileDialog1.Title = "Открыть модуль в формате PE (.exe, .dll).";
+			if (openFileDialog1.ShowDialog() == DialogResult.OK)
+			{
+				name = openFileDialog1.FileName;
+				System.Environment.CurrentDirectory = AppPath;
+
+				Name = Path.GetFileName(name);
+				dir = "OUT/MODULES/" + Name + "/";
+				RomLDR.G.ROMHDR = new RomLDR.ROMHDR();
+				RomLDR.G.ROMHDR.ReadFromText("OUT/ROMHDR.txt");
+
+				// The file header follows the PE signature, the optional header follows it.
+				pe = File.ReadAllBytes(name);
+				nt = BitConverter.ToInt32(pe, 0x3C);
+				opt = nt + 24;
+				sec = opt + BitConverter.ToUInt16(pe, nt + 20);
+
+				o32s = new RomLDR.o32_rom[BitConverter.ToUInt16(pe, nt + 6)];
+				e32.objcnt = (ushort)o32s.Length;
+				e32.imageflags = BitConverter.ToUInt16(pe, nt + 22);
+				e32.timestamp = BitConverter.ToUInt32(pe, nt + 8);
+				e32.entryrva = BitConverter.ToUInt32(pe, opt + 16);
+				e32.vbase = BitConverter.ToUInt32(pe, opt + 28);
+				e32.subsysmajor = BitConverter.ToUInt16(pe, opt + 48);
+				e32.subsysminor = BitConverter.ToUInt16(pe, opt + 50);
+				e32.vsize = BitConverter.ToUInt32(pe, opt + 56);
+				e32.subsys = BitConverter.ToUInt16(pe, opt + 68);
+				e32.stackmax = BitConverter.ToUInt32(pe, opt + 72);
+				for (i = 0; i < e32.unit.Length; i++)
+				{
+					e32.unit[i] = BitConverter.ToUInt32(pe, opt + 96 + i * 4);
+				}
+
+				Directory.CreateDirectory(dir);
+				for (i = 0; i < o32s.Length; i++, sec += 40)
+				{
+					o32s[i] = new RomLDR.o32_rom();
+					o32s[i].vsize = BitConverter.ToUInt32(pe, sec + 8);
+					o32s[i].rva = BitConverter.ToUInt32(pe, sec + 12);
+					o32s[i].realaddr = e32.vbase + o32s[i].rva;
+					o32s[i].flags = BitConverter.ToUInt32(pe, sec + 36) | 0x00002000;
+
+					dest = new byte[BitConverter.ToInt32(pe, sec + 16)];
+					fixed (byte* src = pe, dst = dest)
+					{
+						compSize = Module1.CECompress((IntPtr)(src + BitConverter.ToInt32(pe, sec + 20)), (uint)dest.Length, (IntPtr)dst, (uint)dest.Length, 1u, 4096u);
+					}
+					if (compSize == -1)
+					{
+						MessageBox.Show("Ошибка компрессии региона. Модуль не будет добавлен");
+						Directory.Delete("OUT/MODULES/" + Name, true);
+						File.Delete("OUT/MODULES/" + Name + ".txt");
+						return;
+					}
+					Array.Resize(ref dest, compSize);
+					File.WriteAllBytes(dir + "S" + i.ToString("000"), dest);
+
+					o32s[i].psize = (uint)compSize;
+					o32s[i].dataptr = RomLDR.G.ROMHDR.physfirst + (uint)(rand.Next(0x00005000, 0x00030000) + 4 - 1 & -4);
+				}
+
+				entry.dwFileAttributes = 0x00000801;
+				entry.ftTime = (ulong)File.GetCreationTime(name).ToFileTime();
+				entry.nFileSize = (uint)pe.Length;
+				entry.NameOffset = RomLDR.G.ROMHDR.physfirst + (uint)(rand.Next(0x00003000, 0x00030000) + 4 - 1 & -4);
+				entry.E32Offset = RomLDR.G.ROMHDR.physfirst + (uint)(rand.Next(0x00003000, 0x00030000) + 4 - 1 & -4);
+				entry.O32Offset = RomLDR.G.ROMHDR.physfirst + (uint)(rand.Next(0x00003000, 0x00030000) + 4 - 1 & -4);
+				entry.ulLoadOffset = e32.vbase;
+
+				e32.WriteToText(Name, o32s, null, new Dictionary<string, RomLDR.COPYentry>());
+				entry.WriteToText(Name);
+
+				label24.Text = String.Concat("", Name, " add as module");
+			}
+		}
+
+		private void button12_Click(object sender, EventArgs e)
+		{
+			HdrItem hdr;
+			List<long[]> placed = new List<long[]>(), ranges;
+
+			label2.Text = " ";
+
+			ReadItems(out hdr);
+			foreach (ModuleEntryItem m in hdr.tocs)
+			{
+				ranges = UsedRanges(m.nameitem.name, true);
+				// A module that overlaps one before it moves to the top of its own slot; the
+				// modules at 0x00010000 stay.
+				if (m.e32s.e32.vbase != 0x00010000 && ranges.Exists(r => placed.Exists(q => q[0] < r[1] && r[0] < q[1])))
+				{
+					if (m.e32s.e32.vbase < 0x02000000)
+					{
+						RelocTop(m.nameitem.name, 0x00010000, 0x02000000);
+					}
+					else
+					{
+						RelocTop(m.nameitem.name, 0x02000000, 0x04000000);
+					}
+					ranges = UsedRanges(m.nameitem.name, true);
+				}
+				placed.AddRange(ranges);
+			}
+
+			ranges = UsedRanges(null, false).FindAll(r => r[0] < 0x04000000);
+			RomLDR.G.ROMHDR.ReadFromText("OUT/ROMHDR.txt");
+			RomLDR.G.ROMHDR.dllfirst = (uint)ranges.Min(r => r[0]);
+			RomLDR.G.ROMHDR.dlllast = (uint)ranges.Max(r => r[1]);
+			RomLDR.G.ROMHDR.WriteToText();
+
+			label2.Text = "realloc V OK!!!";
+		}
+
+		/// <summary>
+		/// Free bytes of slot 0 and slot 1: those that no module region covers.
+		/// </summary>
+		private void Scan()
+		{
+			List<long[]> used = UsedRanges(null, false);
+
+			label14.Text = Convert.ToString(FreeBytes(used, 0x00000000, 0x02000000), 16);
+			label19.Text = Convert.ToString(FreeBytes(used, 0x02000000, 0x04000000), 16);
+		}
+
+		private static long FreeBytes(List<long[]> used, long lo, long hi)
+		{
+			long free = hi - lo, end = lo, start;
+
+			foreach (long[] r in used.OrderBy(r => r[0]))
+			{
+				start = Math.Max(r[0], end);
+				if (Math.Min(r[1], hi) > start)
+				{
+					free -= Math.Min(r[1], hi) - start;
+					end = Math.Min(r[1], hi);
+				}
+			}
+			return free;
+		}
+
+		/// <summary>
+		/// The pages each module region covers: of the module name alone (only), or of all
+		/// modules but name.
+		/// </summary>
+		private List<long[]> UsedRanges(string name, bool only)
+		{
+			List<long[]> used = new List<long[]>();
+			RomLDR.e32_rom e32 = new RomLDR.e32_rom();
+
+			RomLDR.G.ROMHDR = new RomLDR.ROMHDR();
+			RomLDR.G.ROMHDR.ReadFromText("OUT/ROMHDR.txt");
+			foreach (string path in Directory.GetFiles("OUT/MODULES/", "*.txt"))
+			{
+				if ((Path.GetFileNameWithoutExtension(path) == name) == only)
+				{
+					foreach (RomLDR.o32_rom o32 in e32.ReadFromText(Path.GetFileNameWithoutExtension(path), new Dictionary<string, RomLDR.COPYentry>()))
+					{
+						used.Add(new long[] { o32.realaddr, o32.realaddr + ((o32.vsize + 0xFFFL) & ~0xFFFL) });
+					}
+				}
+			}
+			return used;
+		}
+
+		/// <summary>
+		/// Moves the module to the highest free range of lo..hi that fits it, 0x10000-aligned.
+		/// </summary>
+		private bool RelocTop(string name, long lo, long hi)
+		{
+			List<long[]> used = UsedRanges(name, false);
+			RomLDR.e32_rom e32 = new RomLDR.e32_rom();
+			long start;
+			long[] hit;
+
+			e32.ReadFromText(name, new Dictionary<string, RomLDR.COPYentry>());
+			for (start = (hi - e32.vsize) & ~0xFFFFL; start >= lo; start = (hit[0] - e32.vsize) & ~0xFFFFL)
+			{
+				hit = used.Find(r => r[0] < start + e32.vsize && start < r[1]);
+				if (hit == null)
+				{
+					RelocModule(name, (uint)start - e32.vbase, 0, 0);
+					return true;
+				}
+			}
+			MessageBox.Show(String.Concat("Нет свободного места для модуля ", name, "."));
+			return false;
+		}
+
+		/// <summary>
+		/// Moves a module: its Slot 0 regions by dSlot0 (by dVbase when the whole module is in
+		/// Slot 0), its RAM regions by dRam, the rest by dVbase, and fixes up its data from the
+		/// base relocation blocks at unit FIX.
+		/// </summary>
+		private void RelocModule(string name, uint dVbase, uint dSlot0, uint dRam)
+		{
+			Dictionary<string, RomLDR.COPYentry> copyEntries = new Dictionary<string, RomLDR.COPYentry>();
+			RomLDR.e32_rom e32 = new RomLDR.e32_rom();
+			RomLDR.o32_rom[] o32s;
+			RomLDR.COPYentry copy;
+			byte[][] data;
+			uint[] shift;
+			uint fix, size, rva, value;
+			int i, j, k, n;
+			bool slot0;
+
+			RomLDR.G.ROMHDR = new RomLDR.ROMHDR();
+			RomLDR.G.ROMHDR.ReadFromText("OUT/ROMHDR.txt");
+			o32s = e32.ReadFromText(name, copyEntries);
+			data = new byte[o32s.Length][];
+			shift = new uint[o32s.Length];
+			slot0 = e32.vbase < 0x02000000 && Array.TrueForAll(o32s, o => o.realaddr < 0x02000000);
+
+			for (i = 0; i < o32s.Length; i++)
+			{
+				data[i] = File.ReadAllBytes("OUT/MODULES/" + name + "/S" + i.ToString("000"));
+				if ((o32s[i].flags & 0x00002000) != 0)
+				{
+					byte[] dest = new byte[o32s[i].vsize + 0x1000];
+					fixed (byte* src = data[i], dst = dest)
+					{
+						n = Module1.CEDecompress((IntPtr)src, (uint)data[i].Length, (IntPtr)dst, (uint)dest.Length, 0u, 1u, 4096u);
+					}
+					if (n == -1)
+					{
+						MessageBox.Show("Ошибка декомпрессии региона. Модуль не будет перемещен");
+						return;
+					}
+					Array.Resize(ref dest, n);
+					data[i] = dest;
+				}
+				shift[i] = o32s[i].realaddr > RomLDR.G.ROMHDR.physlast ? dRam : o32s[i].realaddr < 0x02000000 && !slot0 ? dSlot0 : dVbase;
+			}
+
+			// The region i and the offset of the len bytes at an rva; i = -1 when no region holds them.
+			Func<uint, uint, int> at = (r, len) =>
+			{
+				for (i = 0; i < o32s.Length; i++)
+				{
+					if (r >= o32s[i].rva && r + len <= o32s[i].rva + data[i].Length)
+					{
+						return (int)(r - o32s[i].rva);
+					}
+				}
+				i = -1;
+				return 0;
+			};
+
+			// Blocks of IMAGE_BASE_RELOCATION: page rva, block size, then 16-bit entries of type
+			// and offset; type 3 is a 32-bit address.
+			for (fix = e32.unit[10]; fix < e32.unit[10] + e32.unit[11]; fix += size)
+			{
+				k = at(fix + 4, 4);
+				if (i < 0 || (size = BitConverter.ToUInt32(data[i], k)) < 8)
+				{
+					break;
+				}
+				uint page = BitConverter.ToUInt32(data[i], k - 4);
+				for (uint entry = fix + 8; entry < fix + size; entry += 2)
+				{
+					k = at(entry, 2);
+					n = i < 0 ? 0 : BitConverter.ToUInt16(data[i], k);
+					k = at(rva = page + (uint)(n & 0xFFF), 4);
+					if (n >> 12 != 3 || i < 0)
+					{
+						continue;
+					}
+					value = BitConverter.ToUInt32(data[i], k);
+					j = Array.FindIndex(o32s, o => value - o.realaddr < o.vsize);
+					value += j >= 0 ? shift[j] : value - e32.vbase < e32.vsize ? dVbase : 0;
+					BitConverter.GetBytes(value).CopyTo(data[i], k);
+				}
+			}
+
+			e32.vbase += dVbase;
+			for (i = 0; i < o32s.Length; i++)
+			{
+				o32s[i].realaddr += shift[i];
+				if (copyEntries.TryGetValue(name + "/S" + i.ToString("000"), out copy))
+				{
+					copy.ulDest += shift[i];
+				}
+				if ((o32s[i].flags & 0x00002000) != 0)
+				{
+					byte[] dest = new byte[data[i].Length * 2 + 16];
+					fixed (byte* src = data[i], dst = dest)
+					{
+						n = Module1.CECompress((IntPtr)src, (uint)data[i].Length, (IntPtr)dst, (uint)dest.Length, 1u, 4096u);
+					}
+					Array.Resize(ref dest, n);
+					data[i] = dest;
+					o32s[i].psize = (uint)n;
+				}
+				File.WriteAllBytes("OUT/MODULES/" + name + "/S" + i.ToString("000"), data[i]);
+			}
+			e32.WriteToText(name, o32s, null, copyEntries);
+		}
+
+		/// <summary>
+		/// Converts a flat .nb0 image into a record-based .bin at bin: the image start, its length,
+		/// records that cover it in order and the end record.
+		/// </summary>
+		private void NB0_BIN(string nb0, string bin)
+		{
+			byte[] image = File.ReadAllBytes(nb0);
+			BinaryReader fs = new BinaryReader(new MemoryStream(image));
+			RomLDR.PARTHDR parthdr = Module1.ReadStruct<RomLDR.PARTHDR>(fs);
+			RomLDR.ROMHDR romhdr = Module1.ReadStruct<RomLDR.ROMHDR>(fs, parthdr.dwRomHdrAddress, false);
+			BinaryWriter bw = new BinaryWriter(File.Create(bin));
+			int start, len, i, Chksum;
+
+			bw.Write(Encoding.ASCII.GetBytes("B000FF\n"));
+			bw.Write(romhdr.physfirst);
+			bw.Write(image.Length);
+			for (start = 0; start < image.Length; start += len)
+			{
+				len = Math.Min(0x40000, image.Length - start);
+				Chksum = 0;
+				for (i = 0; i < len; i++)
+				{
+					Chksum += image[start + i];
+				}
+				bw.Write(romhdr.physfirst + (uint)start);
+				bw.Write(len);
+				bw.Write(Chksum);
+				bw.Write(image, start, len);
+			}
+			bw.Write(0);
+			bw.Write(romhdr.physfirst);
+			bw.Write(0);
+			bw.Close();
+		}
+
+		/// <summary>
+		/// Reads the items of OUT, with the counts of the ROM header set from what is there, and
+		/// maps each at the position its text gives, sorted.
+		/// </summary>
+		private List<KeyValuePair<MapEntry, AllocItem>> ReadItems(out HdrItem hdr)
+		{
+			List<KeyValuePair<MapEntry, AllocItem>> map = new List<KeyValuePair<MapEntry, AllocItem>>();
+			RomLDR.PARTHDR parthdr = new RomLDR.PARTHDR();
+			RomLDR.Chain_Header chains_header = new RomLDR.Chain_Header();
+			List<CopyEntryItem> copies = new List<CopyEntryItem>();
+			Dictionary<string, RomLDR.COPYentry> copyEntries;
+			RomLDR.COPYentry copy;
+			RomLDR.o32_rom[] o32s;
+			int i;
+
+			hdr = new HdrItem();
+			hdr.romhdr.ReadFromText("OUT/ROMHDR.txt");
+			parthdr.ReadFromText("OUT/PARTHDR.txt");
+
+			foreach (string path in Directory.GetFiles("OUT/MODULES/", "*.txt").OrderBy(p => p, StringComparer.Ordinal))
+			{
+				ModuleEntryItem m = new ModuleEntryItem();
+				m.nameitem.name = Path.GetFileNameWithoutExtension(path);
+				m.entry.ReadFromText(path);
+				m.e32s.nameitem = m.nameitem;
+				copyEntries = new Dictionary<string, RomLDR.COPYentry>();
+				o32s = m.e32s.e32.ReadFromText(m.nameitem.name, copyEntries);
+				for (i = 0; i < o32s.Length; i++)
+				{
+					m.o32s.o32r.Add(new O32RegionItem(o32s[i], m.nameitem, i, copyEntries.TryGetValue(m.nameitem.name + "/S" + i.ToString("000"), out copy) ? new CopyEntryItem(copy) : null));
+				}
+				hdr.tocs.Add(m);
+			}
+			hdr.tocs.Sort();
+
+			foreach (string path in Directory.GetFiles("OUT/FILES/", "*.imageinfo.txt").OrderBy(p => p, StringComparer.Ordinal))
+			{
+				FileEntryItem f = new FileEntryItem();
+				f.nameitem.name = Path.GetFileName(path).Substring(0, Path.GetFileName(path).Length - 14);
+				f.entry.ReadFromText(path);
+				f.data.nameitem = f.nameitem;
+				f.data.Size = f.entry.nCompFileSize;
+				hdr.files.Add(f);
+			}
+			// A stable sort keeps files of equal size in name order.
+			hdr.files = hdr.files.OrderBy(f => f).ToList();
+
+			Action<uint, AllocItem> add = (start, item) =>
+			{
+				if (item.Size != 0)
+				{
+					map.Add(new KeyValuePair<MapEntry, AllocItem>(new MapEntry((int)start, (int)item.Size), item));
+				}
+			};
+			add(hdr.romhdr.physfirst, new PartHdrItem(parthdr));
+			add(parthdr.dwRomHdrVA, hdr);
+			foreach (ModuleEntryItem m in hdr.tocs)
+			{
+				add(m.entry.NameOffset, m.nameitem);
+				add(m.entry.E32Offset, m.e32s);
+				add(m.entry.O32Offset, m.o32s);
+				foreach (O32RegionItem r in m.o32s.o32r)
+				{
+					add(r.o32.dataptr, r);
+					if (r.copyentry != null)
+					{
+						copies.Add(r.copyentry);
+					}
+				}
+			}
+			foreach (FileEntryItem f in hdr.files)
+			{
+				add(f.entry.NameOffset, f.nameitem);
+				add(f.entry.ulLoadOffset, f.data);
+			}
+			for (i = 0; i < copies.Count; i++)
+			{
+				add(hdr.romhdr.ulCopyOffset + (uint)i * RomLDR.COPYentry.RomSize, copies[i]);
+			}
+			if (File.Exists("OUT/CHAIN_INFORMATION.txt"))
+			{
+				chains_header.ReadTextChain("OUT/CHAIN_INFORMATION.txt");
+				add(chains_header.next_chain_info, new ChainInfoItem(chains_header));
+			}
+
+			hdr.romhdr.ModulesCount = (uint)hdr.tocs.Count;
+			hdr.romhdr.FilesCount = (uint)hdr.files.Count;
+			hdr.romhdr.ulCopyEntries = (uint)copies.Count;
+
+			map.Sort((a, b) => a.Key.CompareTo(b.Key));
+			return map;
+		}
+
+		/// <summary>
+		/// Builds the image from OUT: each item at its position in a file of physlast - physfirst
+		/// bytes, zeros between.
+		/// </summary>
+		private void Write(string name)
+		{
+			HdrItem hdr;
+			List<KeyValuePair<MapEntry, AllocItem>> map = ReadItems(out hdr);
+			BinaryWriter bw = new BinaryWriter(File.Create(name));
+
+			bw.BaseStream.SetLength(hdr.romhdr.physlast - hdr.romhdr.physfirst);
+			foreach (KeyValuePair<MapEntry, AllocItem> pair in map)
+			{
+				bw.BaseStream.Seek(pair.Key.start - hdr.romhdr.physfirst, SeekOrigin.Begin);
+				switch (pair.Value.RomType)
+				{
+					case RomTypes.PartHdr:
+						WriteStruct(((PartHdrItem)pair.Value).perthdr, bw);
+						break;
+					case RomTypes.Hdr:
+						// The TOC entries and then the file entries follow the ROM header.
+						WriteStruct(hdr.romhdr, bw);
+						foreach (ModuleEntryItem m in hdr.tocs)
+						{
+							WriteStruct(m.entry, bw);
+						}
+						foreach (FileEntryItem f in hdr.files)
+						{
+							WriteStruct(f.entry, bw);
+						}
+						break;
+					case RomTypes.Name:
+						bw.Write(Encoding.ASCII.GetBytes(((NameItem)pair.Value).name + "\0"));
+						break;
+					case RomTypes.E32Struct:
+						WriteStruct(((E32StructItem)pair.Value).e32, bw);
+						break;
+					case RomTypes.O32Struct:
+						foreach (O32RegionItem r in ((O32StructItem)pair.Value).o32r)
+						{
+							WriteStruct(r.o32, bw);
+						}
+						break;
+					case RomTypes.O32Region:
+						bw.Write(File.ReadAllBytes("OUT/MODULES/" + ((O32RegionItem)pair.Value).nameitem.name + "/S" + ((O32RegionItem)pair.Value).index.ToString("000")));
+						break;
+					case RomTypes.FileData:
+						bw.Write(File.ReadAllBytes("OUT/FILES/" + ((FileDataItem)pair.Value).nameitem.name));
+						break;
+					case RomTypes.CopyEntry:
+						WriteStruct(((CopyEntryItem)pair.Value).entry, bw);
+						break;
+					case RomTypes.ChainInfo:
+						foreach (RomLDR.info_ch info in new RomLDR.Chain_Header().ReadTextChain("OUT/CHAIN_INFORMATION.txt"))
+						{
+							WriteStruct(info, bw);
+						}
+						break;
+				}
+			}
+			bw.Close();
+		}
+
+		/// <summary>
+		/// Gives every item of OUT a new position, one after the other at 4-byte boundaries, and
+		/// writes the positions back into the texts.
+		/// </summary>
+		private void CreateAllocMap()
+		{
+			HdrItem hdr;
+			RomLDR.PARTHDR parthdr = ((PartHdrItem)ReadItems(out hdr).Find(p => p.Value.RomType == RomTypes.PartHdr).Value).perthdr;
+			RomLDR.Chain_Header chains_header = new RomLDR.Chain_Header();
+			List<RomLDR.COPYentry> copies = new List<RomLDR.COPYentry>();
+			uint next = hdr.romhdr.physfirst;
+
+			Func<uint, uint> alloc = size =>
+			{
+				uint start = (next + 3) & ~3u;
+				next = start + size;
+				return start;
+			};
+
+			alloc(0x1000);
+			parthdr.dwRomHdrVA = alloc(hdr.Size);
+			parthdr.dwRomHdrAddress = parthdr.dwRomHdrVA - hdr.romhdr.physfirst;
+			foreach (ModuleEntryItem m in hdr.tocs)
+			{
+				m.entry.NameOffset = alloc(m.nameitem.Size);
+				m.entry.E32Offset = alloc(m.e32s.Size);
+				m.entry.O32Offset = alloc(m.o32s.Size);
+				foreach (O32RegionItem r in m.o32s.o32r)
+				{
+					// A copy entry that copies the region's data follows it.
+					if (r.copyentry != null && r.copyentry.entry.ulSource == r.o32.dataptr)
+					{
+						r.copyentry.entry.ulSource = alloc(r.Size);
+						r.o32.dataptr = r.copyentry.entry.ulSource;
+					}
+					else
+					{
+						r.o32.dataptr = alloc(r.Size);
+					}
+					if (r.copyentry != null)
+					{
+						copies.Add(r.copyentry.entry);
+					}
+				}
+			}
+			foreach (FileEntryItem f in hdr.files)
+			{
+				f.entry.NameOffset = alloc(f.nameitem.Size);
+				f.entry.ulLoadOffset = alloc(f.data.Size);
+			}
+			hdr.romhdr.ulCopyOffset = alloc((uint)copies.Count * RomLDR.COPYentry.RomSize);
+			if (File.Exists("OUT/CHAIN_INFORMATION.txt"))
+			{
+				RomLDR.info_ch[] chains_info = chains_header.ReadTextChain("OUT/CHAIN_INFORMATION.txt");
+				chains_header.next_chain_info = alloc(chains_header.ROMSize);
+				chains_header.WriteTextChain(chains_header, chains_info);
+			}
+			hdr.romhdr.physlast = Math.Max(hdr.romhdr.physlast, next);
+
+			parthdr.WriteToText();
+			hdr.romhdr.WriteToText();
+			foreach (ModuleEntryItem m in hdr.tocs)
+			{
+				m.entry.WriteToText(m.nameitem.name);
+				m.e32s.e32.WriteToText(m.nameitem.name, m.o32s.o32r.Select(r => r.o32).ToArray(), null,
+					m.o32s.o32r.Where(r => r.copyentry != null).ToDictionary(r => m.nameitem.name + "/S" + r.index.ToString("000"), r => r.copyentry.entry));
+			}
+			foreach (FileEntryItem f in hdr.files)
+			{
+				f.entry.WriteToText(f.nameitem.name, null);
+			}
+		}
+
+		/// <summary>
+		/// Writes OUT/MAP_PHYSICAL.txt, every item by its position with the gaps as NUL, and
+		/// OUT/MAP_VIRTUAL.txt, each module region by its real address.
+		/// </summary>
+		private void CreateMap()
+		{
+			HdrItem hdr;
+			List<KeyValuePair<MapEntry, AllocItem>> map = ReadItems(out hdr);
+			List<KeyValuePair<MapEntry, string>> regions = new List<KeyValuePair<MapEntry, string>>();
+			uint physfirst = hdr.romhdr.physfirst, end = physfirst;
+			string text;
+
+			map.Add(new KeyValuePair<MapEntry, AllocItem>(new MapEntry((int)hdr.romhdr.physlast, 0), null));
+			using (TextWriter tw = File.CreateText("OUT/MAP_PHYSICAL.txt"))
+			{
+				foreach (KeyValuePair<MapEntry, AllocItem> pair in map)
+				{
+					if (pair.Key.start > end)
+					{
+						tw.WriteLine(new MapEntry((int)end, (int)(pair.Key.start - end)).ToString(physfirst) + new NullItem(pair.Key.start - end));
+					}
+					if (pair.Value != null)
+					{
+						text = pair.Value.ToString();
+						tw.WriteLine(pair.Key.ToString(physfirst) + (text == pair.Value.GetType().ToString() ? pair.Value.RomType.ToString() : text));
+						end = Math.Max(end, pair.Key.start + pair.Key.size);
+					}
+				}
+			}
+
+			foreach (ModuleEntryItem m in hdr.tocs)
+			{
+				foreach (O32RegionItem r in m.o32s.o32r)
+				{
+					regions.Add(new KeyValuePair<MapEntry, string>(new MapEntry((int)r.o32.realaddr, (int)r.o32.vsize), r.ToString()));
+				}
+			}
+			regions.Sort((a, b) => a.Key.CompareTo(b.Key));
+			File.WriteAllLines("OUT/MAP_VIRTUAL.txt", regions.Select(p => p.Key.ToString() + p.Value));
 		}
 
 		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
