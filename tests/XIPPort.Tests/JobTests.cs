@@ -206,5 +206,184 @@ namespace XIPPort.Tests
 			Assert.StartsWith("01e00000 - 01e01000 L00001000 o32 b.dll S001", virtualMap[1]);
 			Assert.StartsWith("8c100000", virtualMap[7]);
 		}
+
+		// A 32-bit PE at image base 0x03A00000 with a section for each of the given raw bytes.
+		static byte[] Pe(params byte[][] sections)
+		{
+			byte[] pe = new byte[0x400 + sections.Sum(s => s.Length)];
+			Action<int, uint[]> w = (at, v) =>
+			{
+				for (int k = 0; k < v.Length; k++)
+				{
+					BitConverter.GetBytes(v[k]).CopyTo(pe, at + k * 4);
+				}
+			};
+			w(0x3C, new uint[] { 0x80 });
+			w(0x80, new uint[] { 0x4550, 0x14C | (uint)sections.Length << 16, 0x5F5E1000, 0, 0, 0x210200E0, 0x10B });
+			w(0x98 + 16, new uint[] { 0x1010, 0, 0, 0x03A00000, 0x1000, 0x200, 4, 0, 0x00140004, 0, (uint)(sections.Length + 1) * 0x1000, 0x400, 0, 9, 0x10000 });
+			w(0x98 + 96, new uint[] { 0, 0, 0x2000, 0x28, 0, 0, 0, 0, 0, 0, 0x3000, 0x10 });
+			for (int i = 0, data = 0x400; i < sections.Length; data += sections[i].Length, i++)
+			{
+				w(0x178 + i * 40 + 8, new uint[] { (uint)sections[i].Length, (uint)(i + 1) * 0x1000, (uint)sections[i].Length, (uint)data, 0, 0, 0, 0x60000020 });
+				sections[i].CopyTo(pe, data);
+			}
+			return pe;
+		}
+
+		[Fact]
+		public void AddAsModuleTakesThePeHeadersAndCompressedSections()
+		{
+			App app = Dumped();
+			byte[][] sections = { TestImage.Text(0x600), TestImage.Text(0x200) };
+			File.WriteAllBytes(app.Path("x.dll"), Pe(sections));
+
+			app.Click("button11_Click", app.Path("x.dll"));
+
+			Assert.Equal("x.dll add as module", app["label24"].Text);
+			string info = Info(app, "x.dll");
+			Assert.Contains(Line("vbase", 0x03A00000), info);
+			Assert.Contains(Line("vsize", 0x3000), info);
+			Assert.Contains(Line("entryrva", 0x1010), info);
+			Assert.Contains(Line("unit2", 0x2000), info);
+			Assert.Contains(Line("unit10", 0x3000), info);
+			Assert.Equal(0x03A02000u, Field(O32(app, "x.dll", 1), "realaddr"));
+			Assert.Equal(0x60002020u, Field(O32(app, "x.dll", 1), "flags"));
+			app.OpenModule("x.dll");
+			Assert.Contains("не имеет регионов в Slot_0", app.Messages.Last());
+
+			app.Click("button7_Click");
+			app.Click("button3_Click", app.Path("x.nb0"));
+			app.Click("button1_Click", app.Path("x.nb0"));
+			Assert.Equal(info.Split(new[] { "dataptr" }, 0)[0], Info(app, "x.dll").Split(new[] { "dataptr" }, 0)[0]);
+			for (int i = 0; i < sections.Length; i++)
+			{
+				Assert.Equal(sections[i], Region(app, "x.dll", i));
+			}
+
+			// A section that does not compress: its message, and nothing is added.
+			byte[] noise = new byte[0x400];
+			new Random(1).NextBytes(noise);
+			File.WriteAllBytes(app.Path("y.dll"), Pe(sections[0], noise));
+			app.Click("button11_Click", app.Path("y.dll"));
+			Assert.Equal("Ошибка компрессии региона. Модуль не будет добавлен", app.Messages.Last());
+			Assert.False(Directory.Exists(app.Path("OUT/MODULES/y.dll")) || File.Exists(app.Path("OUT/MODULES/y.dll.txt")));
+		}
+
+		static void AssertMovedB(App app)
+		{
+			Assert.Equal(0x03A00000u, Field(Info(app, "b.dll"), "vbase"));
+			Assert.Equal(new[] { 0x03A01000u, 0x01C00000u, 0x03A03000u }, Enumerable.Range(0, 3).Select(r => Field(O32(app, "b.dll", r), "realaddr")));
+			Assert.Equal(Patched(2, 0, 0x10, 0x03A01080, 0x14, 0x01C00010), Region(app, "b.dll", 0));
+			Assert.Equal(Patched(2, 1, 8, 0x03A01000), Region(app, "b.dll", 1));
+			Assert.Equal(TestImage.Data(2, 2), Region(app, "b.dll", 2));
+		}
+
+		[Fact]
+		public void ModuleRelocMovesRegionsAndFixesUpTheirAddresses()
+		{
+			App app = Dumped();
+			app.OpenModule("b.dll");
+			app["textBox1"].Text = "3A00000";
+			app["textBox2"].Text = "1C00000";
+
+			app.Click("button8_Click");
+			AssertMovedB(app);
+
+			app.Click("button7_Click");
+			app.Click("button3_Click", app.Path("m.nb0"));
+			app.Click("button1_Click", app.Path("m.nb0"));
+			AssertMovedB(app);
+		}
+
+		[Fact]
+		public void RelocOnTopSlotsMovesAModuleToTheTopOfSlot1AndScanSeesIt()
+		{
+			App app = Dumped();
+			app.Click("button4_Click");
+			Assert.Equal(new[] { "1ffc000", "1ffd000" }, new[] { app["label14"].Text, app["label19"].Text });
+
+			app.Click("button10_Click", app.Path("OUT/MODULES/a.dll.txt"));
+
+			Assert.Equal(0x03FF0000u, Field(Info(app, "a.dll"), "vbase"));
+			Assert.Equal(Patched(1, 0, 0x10, 0x03FF1100, 0x20, 0x03FF2040), Region(app, "a.dll", 0));
+			Assert.Equal(TestImage.Data(1, 1), Region(app, "a.dll", 1));
+			app.Click("button4_Click");
+			Assert.Equal(new[] { "1ffe000", "1ffb000" }, new[] { app["label14"].Text, app["label19"].Text });
+			app.OpenModule("a.dll");
+			Assert.Contains("не имеет регионов в Slot_0", app.Messages.Last());
+		}
+
+		[Fact]
+		public void ReallocVMovesAModuleThatOverlapsAnEarlierOneAndSetsTheDllRange()
+		{
+			App app = Dumped();
+			app.OpenModule("b.dll");
+			app["textBox1"].Text = "3E00000";
+			app.Click("button8_Click");
+
+			app.Click("button12_Click");
+
+			Assert.Equal(0x03E00000u, Field(Info(app, "b.dll"), "vbase"));
+			Assert.Equal(0x03FF0000u, Field(Info(app, "c.dll"), "vbase"));
+			Assert.Equal(new[] { 0x03FF1000u, 0x8C100000u }, Enumerable.Range(0, 2).Select(r => Field(O32(app, "c.dll", r), "realaddr")));
+			string romhdr = File.ReadAllText(app.Path("OUT/ROMHDR.txt"));
+			Assert.Contains(Line("dllfirst", 0x00011000), romhdr);
+			Assert.Contains(Line("dlllast", 0x03FF2000), romhdr);
+		}
+
+		[Fact]
+		public void CompressThenDecompressGivesTheFileBack()
+		{
+			App app = new App();
+			File.WriteAllBytes(app.Path("t.txt"), TestImage.Text(0x3000));
+			TestImage.Save(app, "i.nb0");
+
+			foreach (string name in new[] { "t.txt", "i.nb0" })
+			{
+				app.Click("button14_Click", app.Path(name));
+				app.Click("button13_Click", app.Path("OUT/COMPRESSFILES/" + name));
+				Assert.Equal(File.ReadAllBytes(app.Path(name)), File.ReadAllBytes(app.Path("OUT/DECOMPRESSFILES/" + name)));
+			}
+			Assert.True(new FileInfo(app.Path("OUT/COMPRESSFILES/t.txt")).Length < 0x3000 / 4);
+
+			// The handler's clean-up of a module folder of the same name fails after the message
+			// when there is none; only the message is checked here.
+			Record.Exception(() => app.Click("button13_Click", app.Path("t.txt")));
+			Assert.Equal(new[] { "Ошибка декомпрессии региона. Модуль не будет добавлен" }, app.Messages);
+		}
+
+		[Fact]
+		public void WriteZerosToEndPadsToTheTypedOrTheSourceSize()
+		{
+			App app = new App();
+			File.WriteAllBytes(app.Path("f.bin"), TestImage.Text(1000));
+			File.WriteAllBytes(app.Path("src.bin"), new byte[8000]);
+
+			app["textBox10"].Text = "4096";
+			app.Click("button5_Click", app.Path("f.bin"));
+			byte[] padded = File.ReadAllBytes(app.Path("f.bin"));
+			Assert.Equal(TestImage.Text(1000).Concat(new byte[3096]), padded);
+			app["textBox10"].Text = "100";
+			app.Click("button5_Click", app.Path("f.bin"));
+			Assert.Equal(4096, new FileInfo(app.Path("f.bin")).Length);
+			((System.Windows.Forms.CheckBox)app["checkBox3"]).Checked = true;
+			app.Click("button5_Click", app.Path("src.bin"), app.Path("f.bin"));
+			Assert.Equal(padded.Concat(new byte[8000 - 4096]), File.ReadAllBytes(app.Path("f.bin")));
+
+			Assert.Equal("8000", app["textBox10"].Text);
+			Assert.Equal(3, app.Messages.Count);
+			Assert.Contains("Ошибка! Заданный размер", app.Messages[1]);
+		}
+
+		[Fact]
+		public void DeleteFileRemovesItsDataAndDescription()
+		{
+			App app = Dumped();
+
+			app.Click("button22_Click", app.Path("OUT/FILES/readme.txt.imageinfo.txt"));
+
+			Assert.Equal(new[] { "data.bin", "data.bin.imageinfo.txt" }, Directory.GetFiles(app.Path("OUT/FILES")).Select(Path.GetFileName).OrderBy(n => n));
+			Assert.Equal("readme.txt.imageinfo.txt delete OK!", app["label24"].Text);
+		}
 	}
 }
