@@ -211,13 +211,7 @@ namespace XIPPort.Tests
 		static byte[] Pe(params byte[][] sections)
 		{
 			byte[] pe = new byte[0x400 + sections.Sum(s => s.Length)];
-			Action<int, uint[]> w = (at, v) =>
-			{
-				for (int k = 0; k < v.Length; k++)
-				{
-					BitConverter.GetBytes(v[k]).CopyTo(pe, at + k * 4);
-				}
-			};
+			Action<int, uint[]> w = (at, v) => TestImage.Put(pe, at, v);
 			w(0x3C, new uint[] { 0x80 });
 			w(0x80, new uint[] { 0x4550, 0x14C | (uint)sections.Length << 16, 0x5F5E1000, 0, 0, 0x210200E0, 0x10B });
 			w(0x98 + 16, new uint[] { 0x1010, 0, 0, 0x03A00000, 0x1000, 0x200, 4, 0, 0x00140004, 0, (uint)(sections.Length + 1) * 0x1000, 0x400, 0, 9, 0x10000 });

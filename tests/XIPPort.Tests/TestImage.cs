@@ -57,16 +57,18 @@ namespace XIPPort.Tests
 			return Encoding.ASCII.GetBytes(string.Concat(Enumerable.Repeat("region data of a test image. ", length / 29 + 1))).Take(length).ToArray();
 		}
 
+		public static void Put(byte[] data, int at, params uint[] values)
+		{
+			for (int i = 0; i < values.Length; i++)
+			{
+				BitConverter.GetBytes(values[i]).CopyTo(data, at + i * 4);
+			}
+		}
+
 		public static byte[] Build()
 		{
 			byte[] img = new byte[0x10000];
-			Action<int, uint[]> w = (at, v) =>
-			{
-				for (int k = 0; k < v.Length; k++)
-				{
-					BitConverter.GetBytes(v[k]).CopyTo(img, at + k * 4);
-				}
-			};
+			Action<int, uint[]> w = (at, v) => Put(img, at, v);
 			int name = 0x1200, data = 0x2000, i, r;
 
 			w(0x40, new uint[] { 0x43454345, Phys + 0x1000, 0x1000 });
