@@ -8,7 +8,6 @@ namespace XIPPort
 		[STAThread]
 		static void Main()
 		{
-			Application.EnableVisualStyles();
 			Application.Run(new MainForm());
 		}
 	}
