@@ -1848,7 +1848,7 @@ namespace XIPPort
 		private void button12_Click(object sender, EventArgs e)
 		{
 			HdrItem hdr;
-			List<long[]> placed = new List<long[]>(), ranges;
+			List<long[]> placed = new List<long[]>(), dlls = new List<long[]>(), ranges;
 
 			label2.Text = " ";
 
@@ -1871,12 +1871,16 @@ namespace XIPPort
 					ranges = UsedRanges(m.nameitem.name, true);
 				}
 				placed.AddRange(ranges);
+				// dllfirst..dlllast span the DLL regions in slots 0 and 1 alone.
+				if (m.e32s.e32.vbase != 0x00010000)
+				{
+					dlls.AddRange(ranges.FindAll(r => r[0] < 0x04000000));
+				}
 			}
 
-			ranges = UsedRanges(null, false).FindAll(r => r[0] < 0x04000000);
 			RomLDR.G.ROMHDR.ReadFromText("OUT/ROMHDR.txt");
-			RomLDR.G.ROMHDR.dllfirst = (uint)ranges.Min(r => r[0]);
-			RomLDR.G.ROMHDR.dlllast = (uint)ranges.Max(r => r[1]);
+			RomLDR.G.ROMHDR.dllfirst = (uint)dlls.Min(r => r[0]);
+			RomLDR.G.ROMHDR.dlllast = (uint)dlls.Max(r => r[1]);
 			RomLDR.G.ROMHDR.WriteToText();
 
 			label2.Text = "realloc V OK!!!";

@@ -321,7 +321,7 @@ namespace XIPPort.Tests
 			Assert.Equal(0x03FF0000u, Field(Info(app, "c.dll"), "vbase"));
 			Assert.Equal(new[] { 0x03FF1000u, 0x8C100000u }, Enumerable.Range(0, 2).Select(r => Field(O32(app, "c.dll", r), "realaddr")));
 			string romhdr = File.ReadAllText(app.Path("OUT/ROMHDR.txt"));
-			Assert.Contains(Line("dllfirst", 0x00011000), romhdr);
+			Assert.Contains(Line("dllfirst", 0x01E00000), romhdr);
 			Assert.Contains(Line("dlllast", 0x03FF2000), romhdr);
 		}
 
