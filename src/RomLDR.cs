@@ -275,7 +275,6 @@ namespace XIPPort
 		[StructLayout(LayoutKind.Sequential, Pack = 1)]
 		public class info_ch
 		{
-			public const uint RomSize = 16;
 			public uint pvAddr, dwMaxLength;
 			public ushort usOrder, usFlags;
 			public uint dwReserved;
