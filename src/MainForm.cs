@@ -828,7 +828,10 @@ namespace XIPPort
 				if (ch != header[i])
 				{
 					MessageBox.Show("Ошибка! Файл неизвестного формата");
-					break;
+					fs.Close();
+					nb0.Close();
+					File.Delete(savename);
+					return;
 				}
 			}
 
@@ -839,6 +842,9 @@ namespace XIPPort
 			if (offset == 0)
 			{
 				MessageBox.Show("Ошибка! Файл неизвестного формата");
+				fs.Close();
+				nb0.Close();
+				File.Delete(savename);
 				return;
 			}
 
@@ -847,6 +853,9 @@ namespace XIPPort
 			if (fo == 0)
 			{
 				MessageBox.Show("Ошибка! Файл неизвестного формата");
+				fs.Close();
+				nb0.Close();
+				File.Delete(savename);
 				return;
 			}
 
@@ -1171,7 +1180,11 @@ namespace XIPPort
 
 				// NumberStyles.Number accepts group separators and a sign. The value is a decimal
 				// byte count.
-				file_size = int.Parse(textBox10.Text, NumberStyles.Number);
+				if (!int.TryParse(textBox10.Text, NumberStyles.Number, null, out file_size))
+				{
+					MessageBox.Show("Ошибка! Размер задан неверно.");
+					return;
+				}
 
 				openFileDialog1.Filter = "All|*.*";
 				openFileDialog1.Title = "Открыть файл, в который дописываем нули, до заданной длинны.";
@@ -1335,12 +1348,15 @@ namespace XIPPort
 				source = new byte[Index_FileName];
 
 				source = File.ReadAllBytes(name);
+				GCHandle hsrc = GCHandle.Alloc(source, GCHandleType.Pinned), hdst = GCHandle.Alloc(dest, GCHandleType.Pinned);
 				src = Marshal.UnsafeAddrOfPinnedArrayElement(source, 0);
 				dst = Marshal.UnsafeAddrOfPinnedArrayElement(dest, 0);
 
 				// The output buffer is as long as the input. A result of -1 means compression
 				// failed, and nothing is written.
 				compSize = Module1.CECompress(src, (uint)Index_FileName, dst, (uint)Index_FileName, 1u, 4096u);
+				hsrc.Free();
+				hdst.Free();
 				if (compSize == -1)
 				{
 					MessageBox.Show("Ошибка компрессии файла. Файл не будет добавлен");
@@ -1439,15 +1455,16 @@ namespace XIPPort
 				source = new byte[srcFileinfo_Length];
 
 				source = File.ReadAllBytes(name);
+				GCHandle hsrc = GCHandle.Alloc(source, GCHandleType.Pinned), hdst = GCHandle.Alloc(dest, GCHandleType.Pinned);
 				src = Marshal.UnsafeAddrOfPinnedArrayElement(source, 0);
 				dst = Marshal.UnsafeAddrOfPinnedArrayElement(dest, 0);
 
 				dstSize = Module1.CEDecompress(src, (uint)srcFileinfo_Length, dst, (uint)(srcFileinfo_Length * 10), 0u, 1u, 4096u);
+				hsrc.Free();
+				hdst.Free();
 				if (dstSize == -1)
 				{
 					MessageBox.Show("Ошибка декомпрессии региона. Модуль не будет добавлен");
-					Directory.Delete("OUT/MODULES/" + Name, true);
-					File.Delete("OUT/MODULES/" + Name + ".txt");
 					return;
 				}
 
@@ -1495,17 +1512,18 @@ namespace XIPPort
 				dest = new byte[srcFileinfo_Length];
 
 				source = File.ReadAllBytes(name);
+				GCHandle hsrc = GCHandle.Alloc(source, GCHandleType.Pinned), hdst = GCHandle.Alloc(dest, GCHandleType.Pinned);
 				src = Marshal.UnsafeAddrOfPinnedArrayElement(source, 0);
 				dst = Marshal.UnsafeAddrOfPinnedArrayElement(dest, 0);
 
 				// The output buffer is the input size; -1 marks failure.
 				dstSize = Module1.CECompress(src, (uint)srcFileinfo_Length, dst, (uint)srcFileinfo_Length, 1u, 4096u);
+				hsrc.Free();
+				hdst.Free();
 
 				if (dstSize == -1)
 				{
 					MessageBox.Show("Ошибка компрессии региона. Модуль не будет добавлен");
-					Directory.Delete("OUT/MODULES/" + Name, true);
-					File.Delete("OUT/MODULES/" + Name + ".txt");
 					return;
 				}
 
@@ -1583,8 +1601,13 @@ namespace XIPPort
 				name = openFileDialog1.FileName;
 				System.Environment.CurrentDirectory = AppPath;
 				// The .bin is converted into a temporary BIN.nb0 in the application folder,
-				// dumped, and then deleted.
+				// dumped, and then deleted. A file of unknown format leaves no BIN.nb0, and OUT/ is
+				// kept as it was.
 				BIN_NB0(name, savename: "BIN.nb0");
+				if (!File.Exists(Path.Combine(AppPath + "/" + "BIN.nb0")))
+				{
+					return;
+				}
 				Dump((Path.Combine(AppPath + "/" + "BIN.nb0")));
 				File.Delete((Path.Combine(AppPath + "/" + "BIN.nb0")));
 			}

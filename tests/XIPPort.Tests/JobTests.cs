@@ -110,6 +110,14 @@ namespace XIPPort.Tests
 			File.WriteAllBytes(app.Path("bad.bin"), bin);
 			app.Click("button15_Click", app.Path("bad.bin"));
 			Assert.Equal(new[] { "Ошибка контрольной суммы!" }, app.Messages);
+
+			// A file of another format is refused at once: nothing is written, and OUT/ stays.
+			File.WriteAllBytes(app.Path("text.bin"), TestImage.Text(0x1000));
+			app.Click("button15_Click", app.Path("text.bin"));
+			app.Click("button17_Click", app.Path("text.bin"));
+			Assert.False(File.Exists(app.Path("text.bin.nb0")));
+			Assert.Equal(fromBin, Tree(app));
+			Assert.Equal(new[] { "Ошибка контрольной суммы!", "Ошибка! Файл неизвестного формата", "Ошибка! Файл неизвестного формата" }, app.Messages);
 		}
 
 		[Fact]
@@ -340,10 +348,14 @@ namespace XIPPort.Tests
 			}
 			Assert.True(new FileInfo(app.Path("OUT/COMPRESSFILES/t.txt")).Length < 0x3000 / 4);
 
-			// The handler's clean-up of a module folder of the same name fails after the message
-			// when there is none; only the message is checked here.
-			Record.Exception(() => app.Click("button13_Click", app.Path("t.txt")));
-			Assert.Equal(new[] { "Ошибка декомпрессии региона. Модуль не будет добавлен" }, app.Messages);
+			// A failure leaves a module of the same name alone.
+			Directory.CreateDirectory(app.Path("OUT/MODULES/t.txt"));
+			Directory.CreateDirectory(app.Path("sub"));
+			File.WriteAllBytes(app.Path("sub/t.txt"), Enumerable.Range(0, 256).Select(b => (byte)b).ToArray());
+			app.Click("button13_Click", app.Path("t.txt"));
+			app.Click("button14_Click", app.Path("sub/t.txt"));
+			Assert.True(Directory.Exists(app.Path("OUT/MODULES/t.txt")));
+			Assert.Equal(new[] { "Ошибка декомпрессии региона. Модуль не будет добавлен", "Ошибка компрессии региона. Модуль не будет добавлен" }, app.Messages);
 		}
 
 		[Fact]
