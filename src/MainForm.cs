@@ -2398,9 +2398,9 @@ namespace XIPPort
 			File.WriteAllLines("OUT/MAP_VIRTUAL.txt", regions.Select(p => p.Key.ToString() + p.Value));
 		}
 
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected override void Dispose(bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 
 				// The finally makes base.Dispose run even when disposing the components throws.
