@@ -2542,7 +2542,7 @@ namespace XIPPort
 					{
 						if (this.GetType() != typeof(MainForm.ChainInfoItem))
 						{
-							Module1._CxxThrowException(null, null);
+							throw new InvalidOperationException();
 						}
 						result = MainForm.RomTypes.ChainInfo;
 					}
@@ -2648,8 +2648,7 @@ namespace XIPPort
 				{
 					return "filename " + name;
 				}
-				Module1._CxxThrowException(null, null);
-				return null;
+				throw new InvalidOperationException();
 			}
 		}
 

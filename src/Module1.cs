@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -51,11 +50,6 @@ namespace XIPPort
 			}
 			br.BaseStream.Position = position;
 			return sb.ToString();
-		}
-
-		public static void _CxxThrowException(object pExceptionObject, object pThrowInfo)
-		{
-			throw new InvalidOperationException();
 		}
 	}
 }
