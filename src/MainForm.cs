@@ -1306,7 +1306,7 @@ namespace XIPPort
 
 		private void button9_Click(object sender, EventArgs e)//выбор файла, добавление
 		{
-			string name=null, CurrentDir=null, Name=null;
+			string name=null, CurrentDir=null, FileName=null;
 			FileInfo srcFileinfo = null;
 			TextWriter file = null;
 			BinaryWriter BinaryWriter;
@@ -1336,7 +1336,7 @@ namespace XIPPort
 
 				srcFileinfo_Length = srcFileinfo.Length;
 
-				Name = srcFileinfo.Name;
+				FileName = srcFileinfo.Name;
 
 				int Index_FileName = (int)srcFileinfo_Length;
 
@@ -1365,7 +1365,7 @@ namespace XIPPort
 
 				// Only the compressed bytes are stored; nRealFileSize in the description keeps the
 				// original length.
-				BinaryWriter = new BinaryWriter(File.Create("OUT/FILES/" + Name));
+				BinaryWriter = new BinaryWriter(File.Create("OUT/FILES/" + FileName));
 
 				BinaryWriter.BaseStream.Seek(0, SeekOrigin.Begin);
 				BinaryWriter.Write(dest, 0, compSize);
@@ -1374,9 +1374,9 @@ namespace XIPPort
 
 				rand = new Random();
 
-				file = new StreamWriter(File.Create("OUT/FILES/" + Name + ".imageinfo.txt"));
+				file = new StreamWriter(File.Create("OUT/FILES/" + FileName + ".imageinfo.txt"));
 
-				file.WriteLine(string.Format("  File name: {0}", Name));
+				file.WriteLine(string.Format("  File name: {0}", FileName));
 
 				string FirstChar = srcFileinfo.Extension;
 				// The attribute value depends only on the extension, compared case-sensitively, so
@@ -1412,7 +1412,7 @@ namespace XIPPort
 
 				file.Close();
 
-				label24.Text = String.Concat("", Name, " add as file");
+				label24.Text = String.Concat("", FileName, " add as file");
 			}
 		}
 
@@ -1445,7 +1445,7 @@ namespace XIPPort
 
 				srcFileinfo_Length = srcFileinfo.Length;
 
-				Name = srcFileinfo.Name;
+				FileName = srcFileinfo.Name;
 
 				Directory.CreateDirectory(AppPath + "/" + "OUT/" + "/DECOMPRESSFILES");
 
@@ -1468,7 +1468,7 @@ namespace XIPPort
 					return;
 				}
 
-				fs = new BinaryWriter(File.Create(Path.Combine(AppPath + "/" + "OUT/" + "/DECOMPRESSFILES" + "/" + Name)));
+				fs = new BinaryWriter(File.Create(Path.Combine(AppPath + "/" + "OUT/" + "/DECOMPRESSFILES" + "/" + FileName)));
 				fs.BaseStream.Seek(0, SeekOrigin.Begin);
 				fs.Write(dest, 0, dstSize);
 				fs.Close();
@@ -1504,7 +1504,7 @@ namespace XIPPort
 
 				srcFileinfo_Length = srcFileinfo.Length;
 
-				Name = srcFileinfo.Name;
+				FileName = srcFileinfo.Name;
 
 				Directory.CreateDirectory(AppPath + "/" + "OUT/" + "/COMPRESSFILES");
 
@@ -1527,7 +1527,7 @@ namespace XIPPort
 					return;
 				}
 
-				fs = new BinaryWriter(File.Create(Path.Combine(AppPath + "/" + "OUT/" + "/COMPRESSFILES" + "/" + Name)));
+				fs = new BinaryWriter(File.Create(Path.Combine(AppPath + "/" + "OUT/" + "/COMPRESSFILES" + "/" + FileName)));
 				fs.BaseStream.Seek(0, SeekOrigin.Begin);
 				fs.Write(dest, 0, dstSize);
 				fs.Close();
@@ -1667,7 +1667,7 @@ namespace XIPPort
 
 				srcFileinfo = new FileInfo(name);
 
-				Name = srcFileinfo.Name;
+				FileName = srcFileinfo.Name;
 
 				File.Delete(name);
 
@@ -1689,7 +1689,7 @@ namespace XIPPort
 					File.Delete(File_Name_Rezize);
 				}
 
-				label24.Text = String.Concat("", Name, " delete OK!");
+				label24.Text = String.Concat("", FileName, " delete OK!");
 			}
 		}
 
@@ -1798,8 +1798,8 @@ namespace XIPPort
 				name = openFileDialog1.FileName;
 				System.Environment.CurrentDirectory = AppPath;
 
-				Name = Path.GetFileName(name);
-				dir = "OUT/MODULES/" + Name + "/";
+				FileName = Path.GetFileName(name);
+				dir = "OUT/MODULES/" + FileName + "/";
 				RomLDR.G.ROMHDR = new RomLDR.ROMHDR();
 				RomLDR.G.ROMHDR.ReadFromText("OUT/ROMHDR.txt");
 
@@ -1842,8 +1842,8 @@ namespace XIPPort
 					if (compSize == -1)
 					{
 						MessageBox.Show("Ошибка компрессии региона. Модуль не будет добавлен");
-						Directory.Delete("OUT/MODULES/" + Name, true);
-						File.Delete("OUT/MODULES/" + Name + ".txt");
+						Directory.Delete("OUT/MODULES/" + FileName, true);
+						File.Delete("OUT/MODULES/" + FileName + ".txt");
 						return;
 					}
 					Array.Resize(ref dest, compSize);
@@ -1861,10 +1861,10 @@ namespace XIPPort
 				entry.O32Offset = RomLDR.G.ROMHDR.physfirst + (uint)(rand.Next(0x00003000, 0x00030000) + 4 - 1 & -4);
 				entry.ulLoadOffset = e32.vbase;
 
-				e32.WriteToText(Name, o32s, null, new Dictionary<string, RomLDR.COPYentry>());
-				entry.WriteToText(Name);
+				e32.WriteToText(FileName, o32s, null, new Dictionary<string, RomLDR.COPYentry>());
+				entry.WriteToText(FileName);
 
-				label24.Text = String.Concat("", Name, " add as module");
+				label24.Text = String.Concat("", FileName, " add as module");
 			}
 		}
 
@@ -2856,7 +2856,7 @@ namespace XIPPort
 		public int o32_realaddr_ram_r;
 
 		public int real;
-		public string Name, S_Name;
+		public string FileName, S_Name;
 		IContainer components;
 		GroupBox groupBox3;
 		OpenFileDialog openFileDialog1;
