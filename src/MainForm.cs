@@ -2238,7 +2238,7 @@ namespace XIPPort
 				switch (pair.Value.RomType)
 				{
 					case RomTypes.PartHdr:
-						WriteStruct(((PartHdrItem)pair.Value).perthdr, bw);
+						WriteStruct(((PartHdrItem)pair.Value).parthdr, bw);
 						break;
 					case RomTypes.Hdr:
 						// The TOC entries and then the file entries follow the ROM header.
@@ -2291,7 +2291,7 @@ namespace XIPPort
 		private void CreateAllocMap()
 		{
 			HdrItem hdr;
-			RomLDR.PARTHDR parthdr = ((PartHdrItem)ReadItems(out hdr).Find(p => p.Value.RomType == RomTypes.PartHdr).Value).perthdr;
+			RomLDR.PARTHDR parthdr = ((PartHdrItem)ReadItems(out hdr).Find(p => p.Value.RomType == RomTypes.PartHdr).Value).parthdr;
 			RomLDR.Chain_Header chains_header = new RomLDR.Chain_Header();
 			List<RomLDR.COPYentry> copies = new List<RomLDR.COPYentry>();
 			uint next = hdr.romhdr.physfirst;
@@ -2578,11 +2578,11 @@ namespace XIPPort
 		private class PartHdrItem :
 			MainForm.AllocItem
 		{
-			public RomLDR.PARTHDR perthdr;
+			public RomLDR.PARTHDR parthdr;
 
-			public PartHdrItem(RomLDR.PARTHDR perthdr)
+			public PartHdrItem(RomLDR.PARTHDR parthdr)
 			{
-				this.perthdr = perthdr;
+				this.parthdr = parthdr;
 			}
 
 			public override uint Size
