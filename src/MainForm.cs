@@ -1309,7 +1309,7 @@ namespace XIPPort
 			string name=null, CurrentDir=null, FileName=null;
 			FileInfo srcFileinfo = null;
 			TextWriter file = null;
-			BinaryWriter BinaryWriter;
+			BinaryWriter binaryWriter;
 
 			long FileTime, srcFileinfo_Length = 0;
 			byte[] source = null, dest = null;
@@ -1317,7 +1317,7 @@ namespace XIPPort
 			IntPtr src, dst;
 
 			Random rand;
-			int size_file_except_sign;
+			int random_offset;
 
 
 			CurrentDir = System.Environment.CurrentDirectory;
@@ -1338,14 +1338,14 @@ namespace XIPPort
 
 				FileName = srcFileinfo.Name;
 
-				int Index_FileName = (int)srcFileinfo_Length;
+				int src_size = (int)srcFileinfo_Length;
 
 				DateTime time = File.GetCreationTime(name);
 				FileTime = time.ToFileTime();
 
 				// сжатие
-				dest = new byte[Index_FileName];
-				source = new byte[Index_FileName];
+				dest = new byte[src_size];
+				source = new byte[src_size];
 
 				source = File.ReadAllBytes(name);
 				GCHandle hsrc = GCHandle.Alloc(source, GCHandleType.Pinned), hdst = GCHandle.Alloc(dest, GCHandleType.Pinned);
@@ -1354,7 +1354,7 @@ namespace XIPPort
 
 				// The output buffer is as long as the input. A result of -1 means compression
 				// failed, and nothing is written.
-				compSize = Module1.CECompress(src, (uint)Index_FileName, dst, (uint)Index_FileName, 1u, 4096u);
+				compSize = Module1.CECompress(src, (uint)src_size, dst, (uint)src_size, 1u, 4096u);
 				hsrc.Free();
 				hdst.Free();
 				if (compSize == -1)
@@ -1365,12 +1365,12 @@ namespace XIPPort
 
 				// Only the compressed bytes are stored; nRealFileSize in the description keeps the
 				// original length.
-				BinaryWriter = new BinaryWriter(File.Create("OUT/FILES/" + FileName));
+				binaryWriter = new BinaryWriter(File.Create("OUT/FILES/" + FileName));
 
-				BinaryWriter.BaseStream.Seek(0, SeekOrigin.Begin);
-				BinaryWriter.Write(dest, 0, compSize);
+				binaryWriter.BaseStream.Seek(0, SeekOrigin.Begin);
+				binaryWriter.Write(dest, 0, compSize);
 
-				BinaryWriter.Close();
+				binaryWriter.Close();
 
 				rand = new Random();
 
@@ -1378,16 +1378,16 @@ namespace XIPPort
 
 				file.WriteLine(string.Format("  File name: {0}", FileName));
 
-				string FirstChar = srcFileinfo.Extension;
+				string extension = srcFileinfo.Extension;
 				// The attribute value depends only on the extension, compared case-sensitively, so
 				// ".DLL" falls to the last case.
-				if (FirstChar == ".hv" || FirstChar == ".fdf")
+				if (extension == ".hv" || extension == ".fdf")
 				{
 					// The X8 specifier does not apply to a string argument, so the text is written
 					// exactly as given.
 					file.WriteLine(string.Format("   {0,-23}{1:X8}", "dwFileAttributes:", "00000807"));
 				}
-				else if (FirstChar == ".exe" || FirstChar == ".dll")
+				else if (extension == ".exe" || extension == ".dll")
 				{
 					file.WriteLine(string.Format("   {0,-23}{1:X8}", "dwFileAttributes:", "00000801"));
 				}
@@ -1398,17 +1398,17 @@ namespace XIPPort
 				// ftTime is the creation time as a 64-bit Windows file time, written as 16 hex
 				// digits.
 				file.WriteLine(string.Format("   {0,-23}{1:X16}", "ftTime:", FileTime));
-				file.WriteLine(string.Format("   {0,-23}{1:X8}", "nRealFileSize:", Index_FileName));
+				file.WriteLine(string.Format("   {0,-23}{1:X8}", "nRealFileSize:", src_size));
 				file.WriteLine(string.Format("   {0,-23}{1:X8}", "nCompFileSize:", compSize));
 
 
 				// Addition binds tighter than &, so this is (r + 3) & ~3. That rounds the random
 				// value up to a multiple of 4, e.g. 0x3001 becomes 0x3004.
-				size_file_except_sign = rand.Next(0x00003000, 0x00030000) + 4 - 1 & -4;
-				file.WriteLine(string.Format("   {0,-21}P+{1:X8}", "lpszFileName:", size_file_except_sign));
+				random_offset = rand.Next(0x00003000, 0x00030000) + 4 - 1 & -4;
+				file.WriteLine(string.Format("   {0,-21}P+{1:X8}", "lpszFileName:", random_offset));
 
-				size_file_except_sign = rand.Next(0x00005000, 0x00030000) + 4 - 1 & -4;
-				file.WriteLine(string.Format("   {0,-21}P+{1:X8}", "ulLoadOffset:", size_file_except_sign));
+				random_offset = rand.Next(0x00005000, 0x00030000) + 4 - 1 & -4;
+				file.WriteLine(string.Format("   {0,-21}P+{1:X8}", "ulLoadOffset:", random_offset));
 
 				file.Close();
 
