@@ -1165,8 +1165,8 @@ namespace XIPPort
 			FileInfo srcFileinfo;
 
 			long File_Length;
-			string saveCorruptedModuleFileName;
-			FileInfo FileinfosrcFileinfo;
+			string size_source_name;
+			FileInfo size_source_info;
 
 			BinaryWriter binaryWriter;
 
@@ -1198,22 +1198,21 @@ namespace XIPPort
 
 					File_Length = srcFileinfo.Length;
 
-					int Index_FileName = (int)File_Length;
+					int src_size = (int)File_Length;
 					// The target must exceed the current length. A 1000-byte file padded to 4096
 					// gets 3096 zero bytes appended at its end.
-					if (file_size <= Index_FileName)
+					if (file_size <= src_size)
 					{
 						MessageBox.Show("           Ошибка! Заданный размер , \n меньше или равен размеру файла приемика.");
 						return;
 					}
 					else
 					{
-						int file_size_difference = file_size - Index_FileName;
+						int file_size_difference = file_size - src_size;
 
 						binaryWriter = new BinaryWriter(File.OpenWrite(name));
 
-						int Index_FileName_Difference = Index_FileName; //позиция начала записи байт
-						binaryWriter.BaseStream.Seek(Index_FileName_Difference, SeekOrigin.Begin);
+						binaryWriter.BaseStream.Seek(src_size, SeekOrigin.Begin); //позиция начала записи байт
 
 						for (i = 0; i < file_size_difference; i++)
 						{
@@ -1240,18 +1239,17 @@ namespace XIPPort
 
 				if (openFileDialog1.ShowDialog() == DialogResult.OK)
 				{
-					saveCorruptedModuleFileName = openFileDialog1.FileName;
+					size_source_name = openFileDialog1.FileName;
 
 					// The target size is the length of this first file, and it is also shown in
 					// the size box.
-					FileinfosrcFileinfo = new FileInfo(saveCorruptedModuleFileName);
+					size_source_info = new FileInfo(size_source_name);
 
-					File_Length = FileinfosrcFileinfo.Length;
+					File_Length = size_source_info.Length;
 
 					file_size = (int)File_Length;
 
-					string write_text_e32_vbase2 = Convert.ToString(file_size, toBase: 10);
-					textBox10.Text = write_text_e32_vbase2;
+					textBox10.Text = Convert.ToString(file_size, toBase: 10);
 
 					openFileDialog1.Filter = "All|*.*";
 					openFileDialog1.FilterIndex = 1;
@@ -1266,20 +1264,19 @@ namespace XIPPort
 
 						File_Length = srcFileinfo.Length;
 
-						int Index_FileName = (int)File_Length;
-						if (file_size <= Index_FileName)
+						int src_size = (int)File_Length;
+						if (file_size <= src_size)
 						{
 							MessageBox.Show("Ошибка! Размер файла источника, \n меньше или равен размеру файла приемика.");
 							return;
 						}
 						else
 						{
-							int file_size_difference = file_size - Index_FileName;
+							int file_size_difference = file_size - src_size;
 
 							binaryWriter = new BinaryWriter(File.OpenWrite(name));
 
-							int Index_FileName_Difference = Index_FileName; //позиция начала записи байт
-							binaryWriter.BaseStream.Seek(Index_FileName_Difference, SeekOrigin.Begin);
+							binaryWriter.BaseStream.Seek(src_size, SeekOrigin.Begin); //позиция начала записи байт
 
 							for (i = file_size_difference; i > 0; i--)
 							{
