@@ -1342,7 +1342,6 @@ namespace XIPPort
 
 				// сжатие
 				dest = new byte[src_size];
-				source = new byte[src_size];
 
 				source = File.ReadAllBytes(name);
 				GCHandle hsrc = GCHandle.Alloc(source, GCHandleType.Pinned), hdst = GCHandle.Alloc(dest, GCHandleType.Pinned);
@@ -1449,7 +1448,6 @@ namespace XIPPort
 				// The output buffer is ten times the input, so data that expands by more than that
 				// cannot be decompressed here.
 				dest = new byte[srcFileinfo_Length * 10];
-				source = new byte[srcFileinfo_Length];
 
 				source = File.ReadAllBytes(name);
 				GCHandle hsrc = GCHandle.Alloc(source, GCHandleType.Pinned), hdst = GCHandle.Alloc(dest, GCHandleType.Pinned);
@@ -1505,7 +1503,6 @@ namespace XIPPort
 
 				Directory.CreateDirectory(AppPath + "/" + "OUT/" + "/COMPRESSFILES");
 
-				source = new byte[srcFileinfo_Length];
 				dest = new byte[srcFileinfo_Length];
 
 				source = File.ReadAllBytes(name);
