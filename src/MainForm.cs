@@ -928,10 +928,10 @@ namespace XIPPort
 
 			int cnt_Slot0 = 0;
 			int[] index_Slot0 = null;
-			int[] index_Slot1 = null;
+			int[] index_RAM = null;
 
 			int vsize_total;
-			string write_text_e32 = null, write_text_o32_Slot0 = null, write_text_o32_realaddr_Slot0 = null, write_text_cnt_e32_objcnt = null, write_text_e32_physlast = null, o32_realaddr_Slot1, CurrentDir = null;
+			string write_text_e32 = null, write_text_o32_Slot0 = null, write_text_cnt_e32_objcnt = null, CurrentDir = null;
 			Dictionary<string, RomLDR.COPYentry> copyEntries;
 
 			CurrentDir = System.Environment.CurrentDirectory;
@@ -982,9 +982,9 @@ namespace XIPPort
 				o32roms = e2.ReadFromText(s_name, copyEntries);
 
 				index_Slot0 = new int[e2.objcnt];
-				index_Slot1 = new int[e2.objcnt];
+				index_RAM = new int[e2.objcnt];
 
-				int i_Slot0 = 0, i_Slot1 = 0;
+				int i_Slot0 = 0, i_RAM = 0;
 				for (uint i = 0; i < e2.objcnt; i++)
 				{
 					// Regions with a real address below 0x02000000 are counted as Slot 0, and
@@ -999,8 +999,8 @@ namespace XIPPort
 
 					if (o32roms[i].realaddr > RomLDR.G.ROMHDR.physlast)
 					{
-						index_Slot1[i_Slot1] = (int)i;
-						i_Slot1++;
+						index_RAM[i_RAM] = (int)i;
+						i_RAM++;
 					}
 				}
 
@@ -1020,8 +1020,7 @@ namespace XIPPort
 						// one more page. For example, 0x1234 adds 0x2000 and 0x2000 adds 0x3000.
 						cnt_Slot0 += (int)o32roms[index_Slot0[i]].vsize + 0x1000 - (int)((o32roms[index_Slot0[i]].vsize + 0x1000) % 0x1000);
 					}
-					o32_realaddr_Slot1 = Convert.ToString(cnt_Slot0, 16);
-					label13.Text = o32_realaddr_Slot1;
+					label13.Text = Convert.ToString(cnt_Slot0, 16);
 				}
 
 				// Only the first matching case applies. A vbase of 0x00010000 wins over RAM
@@ -1030,14 +1029,13 @@ namespace XIPPort
 				{
 					System.Windows.Forms.MessageBox.Show(String.Concat("Модуль ", s_name, ", не нуждается в реалокации."));
 				}
-				else if (i_Slot1 != 0)
+				else if (i_RAM != 0)
 				{
 					System.Windows.Forms.MessageBox.Show(String.Concat("Внимание! Модуль ", s_name, ", релочится в RAM."));
 					// Only the first RAM region's real address is offered for editing.
-					o32_realaddr_ram_r = (int)(o32roms[index_Slot1[0]].realaddr);
-					write_text_o32_realaddr_Slot0 = Convert.ToString(o32_realaddr_ram_r, toBase: 16);
+					o32_realaddr_ram_r = (int)(o32roms[index_RAM[0]].realaddr);
 					textBox4.Enabled = true;
-					textBox4.Text = write_text_o32_realaddr_Slot0;
+					textBox4.Text = Convert.ToString(o32_realaddr_ram_r, toBase: 16);
 				}
 				else if (e2.vbase < 0x02000000 && i_Slot0 == e2.objcnt)
 				{
@@ -1091,7 +1089,6 @@ namespace XIPPort
 				label8.Text = write_text_cnt_e32_objcnt;
 
 				physlast_r = (int)(RomLDR.G.ROMHDR.physlast);
-				write_text_e32_physlast = Convert.ToString(physlast_r, toBase: 16);
 			}
 		}
 
