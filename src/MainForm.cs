@@ -1546,7 +1546,7 @@ namespace XIPPort
 
 		private void button16_Click(object sender, EventArgs e)
 		{
-			string name, CurrentDir, nb0_save_Name;
+			string name, CurrentDir, nb0_name;
 
 			CurrentDir = System.Environment.CurrentDirectory;
 			if (AppPath == null)
@@ -1560,7 +1560,7 @@ namespace XIPPort
 
 			if (openFileDialog1.ShowDialog() == DialogResult.OK)
 			{
-				nb0_save_Name = openFileDialog1.FileName;
+				nb0_name = openFileDialog1.FileName;
 
 				saveFileDialog1.Filter = "bin|*.bin";
 				saveFileDialog1.RestoreDirectory = true;
@@ -1570,7 +1570,7 @@ namespace XIPPort
 				{
 					name = saveFileDialog1.FileName;
 					System.Environment.CurrentDirectory = AppPath;
-					NB0_BIN(nb0_save_Name, name);
+					NB0_BIN(nb0_name, name);
 				}
 			}
 		}
