@@ -685,7 +685,7 @@ namespace XIPPort
 			string sName = null;
 			RomLDR.e32_rom erom = null;
 			RomLDR.o32_rom[] o32_roms = null;
-			RomLDR.FILESentry files = null;
+			RomLDR.FILESentry file = null;
 			string fName = null;
 			RomLDR.Chain_Header chains_header = null;
 			RomLDR.info_ch[] chains_info = null;
@@ -745,9 +745,9 @@ namespace XIPPort
 
 			for (ifile = 0; ifile < RomLDR.G.ROMHDR.FilesCount; ifile++)
 			{
-				files = Module1.ReadStruct<RomLDR.FILESentry>(filereader);
-				fName = Module1.ReadString(filereader, files.NameOffset);
-				files.WriteToText(fName, filereader);
+				file = Module1.ReadStruct<RomLDR.FILESentry>(filereader);
+				fName = Module1.ReadString(filereader, file.NameOffset);
+				file.WriteToText(fName, filereader);
 			}
 
 			// Chain information is read only when usMiscFlags is exactly 0x02 and an extensions
