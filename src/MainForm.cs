@@ -849,8 +849,8 @@ namespace XIPPort
 			}
 
 			// Первый виртуальный адрес
-			int fo = fs.ReadInt32();
-			if (fo == 0)
+			int first_address = fs.ReadInt32();
+			if (first_address == 0)
 			{
 				MessageBox.Show("Ошибка! Файл неизвестного формата");
 				fs.Close();
