@@ -788,14 +788,13 @@ namespace XIPPort
 			// The struct is marshalled into unmanaged memory and copied out byte by byte. Exactly
 			// Marshal.SizeOf(T) bytes are written in the marshalled layout, including any padding.
 			IntPtr ptr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(T)));
-			Marshal.StructureToPtr((object)t, ptr, false);
+			Marshal.StructureToPtr(t, ptr, false);
 			for (i = 0; i < Marshal.SizeOf(typeof(T)); i++)
 			{
 				bw.Write(Marshal.ReadByte(ptr, i));
 			}
 
 			Marshal.FreeHGlobal(ptr);
-			return;
 		}
 
 		/// <summary>
@@ -2477,7 +2476,7 @@ namespace XIPPort
 			/// Matching is on the exact runtime type, so a further subclass of any item matches no
 			/// case.
 			/// </summary>
-			public unsafe MainForm.RomTypes RomType
+			public MainForm.RomTypes RomType
 			{
 				get
 				{
@@ -2629,7 +2628,7 @@ namespace XIPPort
 			/// <summary>
 			/// Valid only for names owned by module or file entries.
 			/// </summary>
-			public unsafe override string ToString()
+			public override string ToString()
 			{
 				if (this.entry.GetType() == typeof(MainForm.ModuleEntryItem))
 				{
