@@ -1404,7 +1404,7 @@ namespace XIPPort
 
 				file.Close();
 
-				label24.Text = String.Concat("", FileName, " add as file");
+				label24.Text = String.Concat(FileName, " add as file");
 			}
 		}
 
@@ -1679,7 +1679,7 @@ namespace XIPPort
 					File.Delete(File_Name_Rezize);
 				}
 
-				label24.Text = String.Concat("", FileName, " delete OK!");
+				label24.Text = String.Concat(FileName, " delete OK!");
 			}
 		}
 
@@ -1720,7 +1720,7 @@ namespace XIPPort
 					Directory.Delete(File_Name_Rezize, true);
 				}
 
-				label24.Text = String.Concat("module delete OK!");
+				label24.Text = "module delete OK!";
 			}
 		}
 
@@ -1737,7 +1737,7 @@ namespace XIPPort
 				textBox2.Enabled ? Convert.ToUInt32(textBox2.Text, 16) - (uint)o32_realaddr_r : 0,
 				textBox4.Enabled ? Convert.ToUInt32(textBox4.Text, 16) - (uint)o32_realaddr_ram_r : 0);
 
-			label16.Text = String.Concat("", s_name, " reloc OK!");
+			label16.Text = String.Concat(s_name, " reloc OK!");
 		}
 
 		private void button10_Click(object sender, EventArgs e)
@@ -1760,7 +1760,7 @@ namespace XIPPort
 
 				if (RelocTop(name, 0x02000000, 0x04000000))
 				{
-					label24.Text = String.Concat("", name, " reloc on top OK!");
+					label24.Text = String.Concat(name, " reloc on top OK!");
 				}
 			}
 		}
@@ -1854,7 +1854,7 @@ namespace XIPPort
 				e32.WriteToText(FileName, o32s, null, new Dictionary<string, RomLDR.COPYentry>());
 				entry.WriteToText(FileName);
 
-				label24.Text = String.Concat("", FileName, " add as module");
+				label24.Text = String.Concat(FileName, " add as module");
 			}
 		}
 
