@@ -1026,11 +1026,11 @@ namespace XIPPort
 				// regions, and RAM regions win over the Slot 0 cases.
 				if (e2.vbase == 0x00010000)
 				{
-					System.Windows.Forms.MessageBox.Show(String.Concat("Модуль ", s_name, ", не нуждается в реалокации."));
+					MessageBox.Show(String.Concat("Модуль ", s_name, ", не нуждается в реалокации."));
 				}
 				else if (i_RAM != 0)
 				{
-					System.Windows.Forms.MessageBox.Show(String.Concat("Внимание! Модуль ", s_name, ", релочится в RAM."));
+					MessageBox.Show(String.Concat("Внимание! Модуль ", s_name, ", релочится в RAM."));
 					// Only the first RAM region's real address is offered for editing.
 					o32_realaddr_ram_r = (int)(o32roms[index_RAM[0]].realaddr);
 					textBox4.Enabled = true;
@@ -1038,7 +1038,7 @@ namespace XIPPort
 				}
 				else if (e2.vbase < 0x02000000 && i_Slot0 == e2.objcnt)
 				{
-					System.Windows.Forms.MessageBox.Show(String.Concat("      Модуль ", s_name, ", полностью размещен в Slot_0,\n не забудьте изменить значение dllfirst после реалокации."));
+					MessageBox.Show(String.Concat("      Модуль ", s_name, ", полностью размещен в Slot_0,\n не забудьте изменить значение dllfirst после реалокации."));
 
 					e32_vbase_r = (int)(e2.vbase);
 					write_text_e32 = Convert.ToString(e32_vbase_r, toBase: 16);
@@ -1047,7 +1047,7 @@ namespace XIPPort
 				}
 				else if (e2.vbase > 0x02000000 && i_Slot0 > 1)
 				{
-					System.Windows.Forms.MessageBox.Show(String.Concat("Модуль ", s_name, " имеет ", i_Slot0, " региона в Slot_0."));
+					MessageBox.Show(String.Concat("Модуль ", s_name, " имеет ", i_Slot0, " региона в Slot_0."));
 
 					e32_vbase_r = (int)(e2.vbase);
 					write_text_e32 = Convert.ToString(e32_vbase_r, toBase: 16);
@@ -1061,7 +1061,7 @@ namespace XIPPort
 				}
 				else if (e2.vbase > 0x02000000 && i_Slot0 == 1)
 				{
-					System.Windows.Forms.MessageBox.Show(String.Concat("Модуль ", s_name, " имеет ", i_Slot0, " регион в Slot_0."));
+					MessageBox.Show(String.Concat("Модуль ", s_name, " имеет ", i_Slot0, " регион в Slot_0."));
 
 					e32_vbase_r = (int)(e2.vbase);
 					write_text_e32 = Convert.ToString(e32_vbase_r, toBase: 16);
@@ -1075,7 +1075,7 @@ namespace XIPPort
 				}
 				else if (e2.vbase > 0x02000000 && i_Slot0 == 0)
 				{
-					System.Windows.Forms.MessageBox.Show(String.Concat("Модуль ", s_name, " не имеет регионов в Slot_0."));
+					MessageBox.Show(String.Concat("Модуль ", s_name, " не имеет регионов в Slot_0."));
 					e32_vbase_r = (int)(e2.vbase);
 					write_text_e32 = Convert.ToString(e32_vbase_r, toBase: 16);
 					textBox1.Enabled = true;
