@@ -1439,7 +1439,7 @@ namespace XIPPort
 
 				FileName = srcFileinfo.Name;
 
-				Directory.CreateDirectory(AppPath + "/" + "OUT/" + "/DECOMPRESSFILES");
+				Directory.CreateDirectory(Path.Combine(AppPath, "OUT/DECOMPRESSFILES"));
 
 				// The output buffer is ten times the input, so data that expands by more than that
 				// cannot be decompressed here.
@@ -1459,7 +1459,7 @@ namespace XIPPort
 					return;
 				}
 
-				fs = new BinaryWriter(File.Create(Path.Combine(AppPath + "/" + "OUT/" + "/DECOMPRESSFILES" + "/" + FileName)));
+				fs = new BinaryWriter(File.Create(Path.Combine(AppPath, "OUT/DECOMPRESSFILES", FileName)));
 				fs.BaseStream.Seek(0, SeekOrigin.Begin);
 				fs.Write(dest, 0, dstSize);
 				fs.Close();
@@ -1497,7 +1497,7 @@ namespace XIPPort
 
 				FileName = srcFileinfo.Name;
 
-				Directory.CreateDirectory(AppPath + "/" + "OUT/" + "/COMPRESSFILES");
+				Directory.CreateDirectory(Path.Combine(AppPath, "OUT/COMPRESSFILES"));
 
 				dest = new byte[srcFileinfo_Length];
 
@@ -1517,7 +1517,7 @@ namespace XIPPort
 					return;
 				}
 
-				fs = new BinaryWriter(File.Create(Path.Combine(AppPath + "/" + "OUT/" + "/COMPRESSFILES" + "/" + FileName)));
+				fs = new BinaryWriter(File.Create(Path.Combine(AppPath, "OUT/COMPRESSFILES", FileName)));
 				fs.BaseStream.Seek(0, SeekOrigin.Begin);
 				fs.Write(dest, 0, dstSize);
 				fs.Close();
@@ -1594,12 +1594,12 @@ namespace XIPPort
 				// dumped, and then deleted. A file of unknown format leaves no BIN.nb0, and OUT/ is
 				// kept as it was.
 				BIN_NB0(name, savename: "BIN.nb0");
-				if (!File.Exists(Path.Combine(AppPath + "/" + "BIN.nb0")))
+				if (!File.Exists(Path.Combine(AppPath, "BIN.nb0")))
 				{
 					return;
 				}
-				Dump((Path.Combine(AppPath + "/" + "BIN.nb0")));
-				File.Delete((Path.Combine(AppPath + "/" + "BIN.nb0")));
+				Dump(Path.Combine(AppPath, "BIN.nb0"));
+				File.Delete(Path.Combine(AppPath, "BIN.nb0"));
 			}
 
 			label2.Text = "dump .bin OK!!!";
@@ -1626,11 +1626,11 @@ namespace XIPPort
 
 				// The image is first built as _.nb0 in the application folder and then converted
 				// to .bin. The temporary file is deleted afterwards.
-				Write(nb0_name = Path.Combine(AppPath + "/" + "_.nb0"));
+				Write(nb0_name = Path.Combine(AppPath, "_.nb0"));
 				NB0_BIN(nb0_name, name);
 			}
 
-			File.Delete((Path.Combine(AppPath + "/" + "_.nb0")));
+			File.Delete(Path.Combine(AppPath, "_.nb0"));
 
 			label2.Text = " write .bin OK!!!";
 		}
