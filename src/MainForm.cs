@@ -818,8 +818,6 @@ namespace XIPPort
 			nb0.BaseStream.Seek(0, SeekOrigin.Begin);
 
 
-			RData = new RomLDR.Record_Data();
-
 			// Проверяем сигнатуру файла
 			for (i = 0; i < 7; i++)
 			{
